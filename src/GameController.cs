@@ -62,6 +62,8 @@ public class GameController : MonoBehaviour {
 
 		CharacterInteract.gameOver+=SaveDataOnGameOver;
 
+		InAppPurcharse.purchaseSuccess+=AddPurchasedCoin;
+
 		totalCoin = ObscuredPrefs.GetInt ("TotalCoin");
 
 		totalCoinText.text = totalCoin.ToString ();
@@ -187,6 +189,16 @@ public class GameController : MonoBehaviour {
 
 	#endregion
 
+	//add the bought coins to the saved and the shown total
+	void AddPurchasedCoin(int coin)
+	{
+		ObscuredPrefs.SetInt ("TotalCoin", ObscuredPrefs.GetInt ("TotalCoin") + coin);
+		ObscuredPrefs.Save ();
+
+		totalCoin = (ObscuredInt)(totalCoin+coin);
+
+		totalCoinText.text = totalCoin.ToString ();
+	}
 
 	//save data (the highest pumpkin cell) to player prefs
 	void SaveDataOnGameOver(bool win)

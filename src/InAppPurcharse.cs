@@ -24,6 +24,11 @@ public class InAppPurcharse : MonoBehaviour {
 
 	private static Dictionary<string, int> iapGifts;
 
+	void Awake()
+	{
+		init();
+	}
+
 	void OnDestroy()
 	{
 		purchaseSuccess = null;
@@ -99,7 +104,7 @@ public class InAppPurcharse : MonoBehaviour {
 			//the remove ads pack
 		case REMOVE_ADS:
 
-			ObscuredPrefs.SetBool ("RemoveAds", true);
+			ObscuredPrefs.SetBool ("RemovedAds", true);
 			ObscuredPrefs.Save();
 			break;
 		}
@@ -191,7 +196,7 @@ public class InAppPurcharse : MonoBehaviour {
 
 		if (SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.IsProductPurchased(REMOVE_ADS)) {
 
-			ObscuredPrefs.SetBool ("RemoveAds", true);
+			ObscuredPrefs.SetBool ("RemovedAds", true);
 			ObscuredPrefs.Save();
 
 		}

@@ -1,0 +1,8 @@
+public enum Item
+{
+    COIN,
+    LAK,
+    PUMPKIN,
+    STAR,
+    CC
+}

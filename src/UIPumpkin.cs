@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPumpkin : MonoBehaviour
+{
+    public Text pumpkinText;
+
+    public void ShowOnUI(int count)
+    {
+        pumpkinText.text = count.ToStringLookup();
+    }
+}
