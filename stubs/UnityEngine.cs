@@ -111,7 +111,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public bool CompareTag(string tag)
         {
@@ -310,7 +309,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute
     {
     }
