@@ -52,7 +52,7 @@ public class CanvasController : MonoBehaviour
 		yield return new WaitForSeconds (0.5f);
 
 		//show the number of coins earned and total coin
-		int coinEarned = (int)GetComponent<GameController>().CoinEarned;
+		int coinEarned = GetComponent<GameController>().CoinEarned;
 		Hashtable ht = iTween.Hash("from",0,"to",coinEarned,"time",1,"onupdate","ShowTextCoinGOValue");
 		iTween.ValueTo(this.gameObject,ht);
 

@@ -156,9 +156,9 @@ public class GameController : MonoBehaviour {
 	//coin effect
 	public void ShowCoinEffect(Transform pos)
 	{
-		coinEarned = (ObscuredInt) (coinEarned+1);
+		coinEarned = coinEarned+1;
 
-		totalCoin = (ObscuredInt)(totalCoin+1);
+		totalCoin = totalCoin+1;
 
 		totalCoinText.text = totalCoin.ToString ();
 
@@ -195,7 +195,7 @@ public class GameController : MonoBehaviour {
 		ObscuredPrefs.SetInt ("TotalCoin", ObscuredPrefs.GetInt ("TotalCoin") + coin);
 		ObscuredPrefs.Save ();
 
-		totalCoin = (ObscuredInt)(totalCoin+coin);
+		totalCoin = totalCoin+coin;
 
 		totalCoinText.text = totalCoin.ToString ();
 	}
@@ -203,7 +203,7 @@ public class GameController : MonoBehaviour {
 	//save data (the highest pumpkin cell) to player prefs
 	void SaveDataOnGameOver(bool win)
 	{
-		ObscuredPrefs.SetInt ("TotalCoin", (int)(ObscuredPrefs.GetInt("TotalCoin") + coinEarned));
+		ObscuredPrefs.SetInt ("TotalCoin", ObscuredPrefs.GetInt("TotalCoin") + coinEarned);
 
 		if(win==true)
 		{

@@ -32,7 +32,7 @@ public class PumpkinMoveTo : MonoBehaviour
         {
             // Counted once, because deactivating the object stops Update.
             gcScript.Pumpkin++;
-            uiPumpkin.ShowOnUI((int)gcScript.Pumpkin);
+            uiPumpkin.ShowOnUI(gcScript.Pumpkin);
             gcScript.ShowGetPumpkinEffect(trans);
             gameObject.SetActive(false);
         }
