@@ -53,8 +53,7 @@ public class CanvasController : MonoBehaviour
 
 		//show the number of coins earned and total coin
 		int coinEarned = GetComponent<GameController>().CoinEarned;
-		Hashtable ht = iTween.Hash("from",0,"to",coinEarned,"time",1,"onupdate","ShowTextCoinGOValue");
-		iTween.ValueTo(this.gameObject,ht);
+		iTween.ValueTo(this.gameObject,iTween.Hash("from",0,"to",coinEarned,"time",1,"onupdate","ShowTextCoinGOValue"));
 
 		if(coinEarned > 10)
 		{

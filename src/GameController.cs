@@ -117,9 +117,7 @@ public class GameController : MonoBehaviour {
 	{
 		for(int i=0;i<5;i++)
 		{
-			GameObject coinObj= (GameObject)Instantiate(effectCoin);
-
-			listCoinEffect.Add(coinObj);
+			listCoinEffect.Add((GameObject)Instantiate(effectCoin));
 		}
 	}
 
@@ -235,8 +233,7 @@ public class GameController : MonoBehaviour {
                 return;
             }
 
-            AndroidRateUsPopUp popup = AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl);
-            popup.ActionComplete += onRatePopUpClose;
+            AndroidRateUsPopUp.Create("Rate Us", rateText, rateUrl).ActionComplete += onRatePopUpClose;
         }
 
     }
