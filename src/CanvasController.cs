@@ -68,10 +68,10 @@ public class CanvasController : MonoBehaviour
 	/// <summary>
 	/// Display the number of coins earned
 	/// </summary>
-	/// <param name="vl">Vl.</param>
-	void ShowTextCoinGOValue(int vl)
+	/// <param name="coin">Coins counted up so far.</param>
+	void ShowTextCoinGOValue(int coin)
 	{
-		textCoinGO.text = vl.ToStringLookup();
+		textCoinGO.text = coin.ToStringLookup();
 	}
 
 	//panel pause

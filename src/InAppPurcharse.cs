@@ -34,7 +34,7 @@ public class InAppPurcharse : MonoBehaviour {
 		purchaseSuccess = null;
 	}
 
-	public delegate void PurchaseSuccess(int vl);
+	public delegate void PurchaseSuccess(int coin);
 
 	public static event PurchaseSuccess purchaseSuccess;
 
