@@ -154,9 +154,9 @@ public class GameController : MonoBehaviour {
 	//coin effect
 	public void ShowCoinEffect(Transform pos)
 	{
-		coinEarned = coinEarned+1;
+		coinEarned++;
 
-		totalCoin = totalCoin+1;
+		totalCoin++;
 
 		totalCoinText.text = totalCoin.ToString ();
 
